@@ -42,9 +42,12 @@ namespace PMS.Client
                 if (fi.Exists)
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(T));
-                    Stream s = new FileStream(GetDir() + "\\" + GetFileName(), FileMode.Open, FileAccess.Read, FileShare.Read);
-                    setting = (T)xs.Deserialize(s);
-                    s.Close();
+                    // using closes the file also when it fails to deserialize, so a later save can open it.
+                    using (Stream s = new FileStream(GetDir() + "\\" + GetFileName(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        setting = (T)xs.Deserialize(s);
+                        s.Close();
+                    }
                 }
             }
             catch (Exception ex)
@@ -100,9 +103,9 @@ namespace PMS.Client
                 // ClickOnce ÇalÇ§Ç©
                 // é¿çsÉtÉ@ÉCÉãÉfÉBÉåÉNÉgÉäÇìæÇÈ
                 String exePath = Assembly.GetExecutingAssembly().Location;
-                // Everything before the last backslash is the folder, so a path ending in
-                // \app\client.exe yields \app.
-                int index = exePath.LastIndexOf("\\");
+                // Everything before the last separator of the platform is the folder, so a path
+                // ending in \app\client.exe yields \app.
+                int index = exePath.LastIndexOf(Path.DirectorySeparatorChar);
                 dir = exePath.Substring(0, index);
             }
 

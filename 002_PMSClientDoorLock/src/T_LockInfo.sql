@@ -1,0 +1,4 @@
+CREATE TABLE T_LockInfo (
+    RoomNo VARCHAR(12),
+    CardNo INT
+);
