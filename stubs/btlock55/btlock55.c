@@ -9,9 +9,11 @@
 #include <string.h>
 #include <time.h>
 
-static void card_path(unsigned char port, char *path, size_t size)
+static FILE *open_card(unsigned char port, const char *mode)
 {
-    snprintf(path, size, "COM%d.card", port);
+    char path[32];
+    snprintf(path, sizeof path, "COM%d.card", port);
+    return fopen(path, mode);
 }
 
 /* Reads the card's next line, "name=value", into value; 0 when the line is not of that name. */
@@ -35,11 +37,8 @@ int Write_Guest_Card(unsigned char port, const char *hotelId, const char *hotelP
                      int guestIdx, const char *doorID, const char *suitDoor, const char *pubDoor,
                      const char *beginTime, const char *endTime)
 {
-    char path[32];
-    FILE *card;
+    FILE *card = open_card(port, "w");
     int written;
-    card_path(port, path, sizeof path);
-    card = fopen(path, "w");
     if (!card)
         return 1;
     written = fprintf(card, "hotelId=%s\nhotelPwd=%s\ncardNo=%d\nguestSN=%d\nguestIdx=%d\ndoorID=%s\n"
@@ -55,11 +54,9 @@ int Read_Guest_Card(unsigned char port, const char *hotelId, const char *hotelPw
                     int *guestIdx, const char *doorID, const char *suitDoor, const char *pubDoor,
                     const char *beginTime, const char *endTime)
 {
-    char path[32], id[256], pwd[256], no[32], sn[32], idx[32];
-    FILE *card;
+    char id[256], pwd[256], no[32], sn[32], idx[32];
+    FILE *card = open_card(port, "r");
     int read;
-    card_path(port, path, sizeof path);
-    card = fopen(path, "r");
     if (!card)
         return 2;
     read = read_field(card, "hotelId", id, sizeof id) && read_field(card, "hotelPwd", pwd, sizeof pwd)
