@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Windows.Forms;
 using PMS.Client.DoorLock;
 
 namespace PMS.Client.Example
