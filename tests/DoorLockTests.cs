@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Text;
 using Mono.Data.Sqlite;
 using PMS.Client.DoorLock;
 using Xunit;
@@ -96,12 +97,22 @@ namespace PMS.Client.Tests
             Issue(doorLock, "101", false, out issued);
             Assert.True(doorLock.ReadCard(out read));
             Assert.Equal(issued, read);
+
+            StringBuilder roomId = new StringBuilder(12), suitDoor = new StringBuilder(12), pubDoor = new StringBuilder(8),
+                          beginTime = new StringBuilder(14), endTime = new StringBuilder(14);
+            int cardNo, guestSn, guestIdx;
+            Assert.Equal(0, BT55DoorLockDllImpl.Read_Guest_Card(1, "H001", "123456", out cardNo, out guestSn, out guestIdx,
+                                                                roomId, suitDoor, pubDoor, beginTime, endTime));
+            Assert.Equal("101", roomId.ToString());
+            Assert.Equal("20240107120000", endTime.ToString());
         }
 
         [Fact]
         public void FailedReadShowsTheEncoderError()
         {
             long cardNo = -1;
+            // With no settings saved the lock reads with the defaults.
+            File.Delete(Helpers.SettingFile);
             Assert.Equal(new[] { "无卡错误" }, Helpers.CloseAll(() => Assert.False(new BT55DoorLock().ReadCard(out cardNo))));
             Assert.Equal(0, cardNo);
 

@@ -65,7 +65,8 @@ namespace PMS.Client
         /// ê›íËÇï€ë∂Ç∑ÇÈ
         /// </summary>
         /// <param name="setting"></param>
-        public void StoreSetting(T setting)
+        /// <returns>false when the file could not be written; the error is logged.</returns>
+        public bool StoreSetting(T setting)
         {
 
 
@@ -74,14 +75,18 @@ namespace PMS.Client
 
                 XmlSerializer xs = new XmlSerializer(typeof(T));
                 // FileMode.Create truncates an existing file, so a serialization failure partway
-                // can leave a partial file that later loads fail on.
-                Stream s = new FileStream(GetDir() + "\\" + GetFileName(), FileMode.Create, FileAccess.Write, FileShare.None);
-                xs.Serialize(s, setting);
-                s.Close();
+                // can leave a partial file that later loads fail on. using closes it also then.
+                using (Stream s = new FileStream(GetDir() + "\\" + GetFileName(), FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    xs.Serialize(s, setting);
+                    s.Close();
+                }
+                return true;
             }
             catch (Exception ex)
             {
                 logger.Error("", ex);
+                return false;
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Configuration;
+using System.Text;
 using PMS.Client.DoorLock;
 
 namespace PMS.Client.DoorLock
@@ -17,6 +18,12 @@ namespace PMS.Client.DoorLock
         public BT55DoorLock()
         {
             setting = BT55SettingManager.GetInstance().LoadSetting();
+            // LoadSetting gives null when nothing has been stored yet or the file can't be read, so
+            // the defaults are used, as the settings dialog does.
+            if (setting == null)
+            {
+                setting = new BT55Setting();
+            }
         }
 
         public bool Init()
@@ -32,7 +39,8 @@ namespace PMS.Client.DoorLock
         /// <summary>
         /// A new card takes a fresh serial from the DLL and records it for the room; a copy reuses
         /// the room's recorded serial so both cards carry the same guest serial. The card id
-        /// written is always that serial plus one, and it is what comes back in cardNo.
+        /// written is always that serial plus one, and it is what comes back in cardNo. The serial
+        /// is recorded only once the card is written, and a failed save fails the call.
         /// </summary>
         public bool IssueCard(string registerId, string roomBuildingCode, string roomFloorCode, string roomNo, string guestName,
                                 DateTime checkInDate, DateTime checkInTime,
@@ -46,9 +54,6 @@ namespace PMS.Client.DoorLock
             {
                 guestSn = BT55DoorLockDllImpl.SerialNo_FromNow();
                 guestSn1 = guestSn + 1;
-                // The serial is saved before the card is written, so a failed write still replaces
-                // the room's recorded serial.
-                SaveCardNo(roomNo, guestSn);
             }
             else
             {
@@ -59,7 +64,6 @@ namespace PMS.Client.DoorLock
                 {
                     guestSn = BT55DoorLockDllImpl.SerialNo_FromNow();
                     guestSn1 = guestSn + 1;
-                    SaveCardNo(roomNo, guestSn);
                 }
                 else
                 {
@@ -79,14 +83,18 @@ namespace PMS.Client.DoorLock
             string endTime = checkOutDate.ToString("yyyyMMdd") + checkOutTime.ToString("HHmmss");
             int result = BT55DoorLockDllImpl.Write_Guest_Card((Byte)setting.Port, hotelId, hotelPwd, guestSn1, guestSn, guestIdx,
                                             roomId, suitDoor, pubDoor, beginTime, endTime);
-            if (result == 0)
+            if (result == 0 && SaveCardNo(roomNo, guestSn))
             {
                 cardNo = guestSn1;
                 return true;
             }
             else
             {
-                ShowReturnInfoDlg(result);
+                // SaveCardNo has shown its own error.
+                if (result != 0)
+                {
+                    ShowReturnInfoDlg(result);
+                }
                 cardNo = 0;
                 return false;
             }
@@ -98,14 +106,14 @@ namespace PMS.Client.DoorLock
             string hotelPwd = setting.HotelPwd;
             int guestIdx;
             int guestSn;
-            string roomId = "";
-            string suitDoor = "";
-            string pubDoor = "";
-            string beginTime = "";
-            string endTime = "";
+            // The DLL writes the card's fields into these buffers, sized as it expects.
+            StringBuilder roomId = new StringBuilder(12);
+            StringBuilder suitDoor = new StringBuilder(12);
+            StringBuilder pubDoor = new StringBuilder(8);
+            StringBuilder beginTime = new StringBuilder(14);
+            StringBuilder endTime = new StringBuilder(14);
             int serialNo;
-            // The string arguments are passed in only; cardNo reports the card id, not the guest
-            // serial.
+            // cardNo reports the card id, not the guest serial.
             int result = BT55DoorLockDllImpl.Read_Guest_Card((Byte)setting.Port, hotelId, hotelPwd, out serialNo, out guestSn, out guestIdx,
                                             roomId, suitDoor, pubDoor, beginTime, endTime);
             if (result == 0)

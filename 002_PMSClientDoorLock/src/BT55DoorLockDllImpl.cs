@@ -29,8 +29,8 @@ namespace PMS.Client.DoorLock
             string endTime);			//房卡有效终止时间
 
         /// <summary>
-        /// The string arguments are plain strings, so values the DLL writes into them are not
-        /// returned to the caller; only the three out ints are.
+        /// The DLL writes the card's room, doors and times into the buffers passed in, so they must
+        /// hold the sizes given for Write_Guest_Card, and 14 characters for each time.
         /// </summary>
         [DllImport("btlock55.dll", EntryPoint = "Read_Guest_Card", CharSet = CharSet.Ansi)]
         public static extern int Read_Guest_Card(
@@ -40,11 +40,11 @@ namespace PMS.Client.DoorLock
             out int cardNo,         //房卡的卡片标识
             out int guestSN,        //消费者标识
             out int guestIdx,       //消费者标识次序
-            string doorID,			//房号, 12 个字节, 不足补0
-            string suitDoor,        //套房内门如果不使用使用, 12个字节全部写0
-            string pubDoor,			//二级表号, 8个字节
-            string beginTime,       //房卡有效起始时间
-            string endTime);        //房卡有效终止时间
+            StringBuilder doorID,			//房号, 12 个字节, 不足补0
+            StringBuilder suitDoor,        //套房内门如果不使用使用, 12个字节全部写0
+            StringBuilder pubDoor,			//二级表号, 8个字节
+            StringBuilder beginTime,       //房卡有效起始时间
+            StringBuilder endTime);        //房卡有效终止时间
 
         /// <summary>
         /// Converts len bytes of source into their hexadecimal ASCII text in dest; dest must have

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace PMS.Client.DoorLock
@@ -201,23 +202,22 @@ namespace PMS.Client.DoorLock
         }
 
         /// <summary>
-        /// Checks only that the fields are filled and that the password is 6 characters long;
-        /// digits are not checked even though the message asks for them.
+        /// Checks the text as StoreData stores it, trimmed: the fields are filled and the password
+        /// is 6 digits.
         /// </summary>
         public bool ValidateData()
         {
-            if (this.hotelIdTxt.Text.Length == 0)
+            if (this.hotelIdTxt.Text.Trim().Length == 0)
             {
                 MessageBox.Show("酒店标识不能为空!", "信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
-            if (this.hotelPwdTxt.Text.Length == 0)
+            if (this.hotelPwdTxt.Text.Trim().Length == 0)
             {
                 MessageBox.Show("酒店密码不能为空!", "信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
-            // A 6-character password passes here; "12ab56" is accepted as well as "123456".
-            if (this.hotelPwdTxt.Text.Length != 6)
+            if (this.hotelPwdTxt.Text.Trim().Length != 6 || this.hotelPwdTxt.Text.Trim().Any(c => c < '0' || c > '9'))
             {
                 MessageBox.Show("酒店密码必须是6位数字!", "信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
@@ -250,7 +250,6 @@ namespace PMS.Client.DoorLock
                     break;
             }
             btSetting.Port = port;
-            // Text is trimmed only when stored, so validation saw the untrimmed length.
             btSetting.HotelId = this.hotelIdTxt.Text.Trim();
             btSetting.HotelPwd = this.hotelPwdTxt.Text.Trim();
         }
@@ -260,7 +259,11 @@ namespace PMS.Client.DoorLock
             if (ValidateData())
             {
                 StoreData();
-                BT55SettingManager.GetInstance().StoreSetting(btSetting);
+                if (!BT55SettingManager.GetInstance().StoreSetting(btSetting))
+                {
+                    BT55DoorLock.ShowReturnInfoDlg(255);
+                    return;
+                }
                 // BT55DoorLock reads its settings once in its constructor, hence the restart
                 // request.
                 MessageBox.Show("设置成功,请重新启动程序,让设置生效!", "信息", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -49,10 +49,9 @@ int Write_Guest_Card(unsigned char port, const char *hotelId, const char *hotelP
     return 0;
 }
 
-/* The string arguments after the numbers are taken as given and left unwritten. */
+/* The card's room, doors and times go into the caller's buffers, each cut to its field's size. */
 int Read_Guest_Card(unsigned char port, const char *hotelId, const char *hotelPwd, int *cardNo, int *guestSN,
-                    int *guestIdx, const char *doorID, const char *suitDoor, const char *pubDoor,
-                    const char *beginTime, const char *endTime)
+                    int *guestIdx, char *doorID, char *suitDoor, char *pubDoor, char *beginTime, char *endTime)
 {
     char id[256], pwd[256], no[32], sn[32], idx[32];
     FILE *card = open_card(port, "r");
@@ -61,7 +60,9 @@ int Read_Guest_Card(unsigned char port, const char *hotelId, const char *hotelPw
         return 2;
     read = read_field(card, "hotelId", id, sizeof id) && read_field(card, "hotelPwd", pwd, sizeof pwd)
         && read_field(card, "cardNo", no, sizeof no) && read_field(card, "guestSN", sn, sizeof sn)
-        && read_field(card, "guestIdx", idx, sizeof idx);
+        && read_field(card, "guestIdx", idx, sizeof idx) && read_field(card, "doorID", doorID, 13)
+        && read_field(card, "suitDoor", suitDoor, 13) && read_field(card, "pubDoor", pubDoor, 9)
+        && read_field(card, "beginTime", beginTime, 15) && read_field(card, "endTime", endTime, 15);
     fclose(card);
     if (!read)
         return 4;
