@@ -3,7 +3,6 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Configuration;
 using System.Text;
-using PMS.Client.DoorLock;
 
 namespace PMS.Client.DoorLock
 {
@@ -49,11 +48,11 @@ namespace PMS.Client.DoorLock
                                 out long cardNo)
         {
             int guestSn;
-            int guestSn1;
+            int cardId;
             if (!isCopy)
             {
                 guestSn = BT55DoorLockDllImpl.SerialNo_FromNow();
-                guestSn1 = guestSn + 1;
+                cardId = guestSn + 1;
             }
             else
             {
@@ -63,17 +62,16 @@ namespace PMS.Client.DoorLock
                 if (guestSn == 0)
                 {
                     guestSn = BT55DoorLockDllImpl.SerialNo_FromNow();
-                    guestSn1 = guestSn + 1;
+                    cardId = guestSn + 1;
                 }
                 else
                 {
-                    guestSn1 = guestSn + 1;
+                    cardId = guestSn + 1;
                 }
             }
             int guestIdx = 1;
             string hotelId = setting.HotelId;
             string hotelPwd = setting.HotelPwd;
-            string roomId = roomNo;
             // Twelve zeros mean no inner suite door.
             string suitDoor = "000000000000";
             string pubDoor = setting.PubDoor;
@@ -81,11 +79,11 @@ namespace PMS.Client.DoorLock
             // 20240105 + 140000 gives "20240105140000".
             string beginTime = checkInDate.ToString("yyyyMMdd") + checkInTime.ToString("HHmmss");
             string endTime = checkOutDate.ToString("yyyyMMdd") + checkOutTime.ToString("HHmmss");
-            int result = BT55DoorLockDllImpl.Write_Guest_Card((Byte)setting.Port, hotelId, hotelPwd, guestSn1, guestSn, guestIdx,
-                                            roomId, suitDoor, pubDoor, beginTime, endTime);
+            int result = BT55DoorLockDllImpl.Write_Guest_Card((Byte)setting.Port, hotelId, hotelPwd, cardId, guestSn, guestIdx,
+                                            roomNo, suitDoor, pubDoor, beginTime, endTime);
             if (result == 0 && SaveCardNo(roomNo, guestSn))
             {
-                cardNo = guestSn1;
+                cardNo = cardId;
                 return true;
             }
             else
@@ -112,13 +110,13 @@ namespace PMS.Client.DoorLock
             StringBuilder pubDoor = new StringBuilder(8);
             StringBuilder beginTime = new StringBuilder(14);
             StringBuilder endTime = new StringBuilder(14);
-            int serialNo;
+            int cardId;
             // cardNo reports the card id, not the guest serial.
-            int result = BT55DoorLockDllImpl.Read_Guest_Card((Byte)setting.Port, hotelId, hotelPwd, out serialNo, out guestSn, out guestIdx,
+            int result = BT55DoorLockDllImpl.Read_Guest_Card((Byte)setting.Port, hotelId, hotelPwd, out cardId, out guestSn, out guestIdx,
                                             roomId, suitDoor, pubDoor, beginTime, endTime);
             if (result == 0)
             {
-                cardNo = serialNo;
+                cardNo = cardId;
                 return true;
             }
             else
